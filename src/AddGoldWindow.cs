@@ -60,7 +60,7 @@ public class AddGoldWindow : PopupWindow<AddGoldPropUI.AddGoldMainNode>
         // Integer division, e.g. a notAd duration of 300 and an ad duration of 60 shows X5; an ad
         // duration of 0 throws.
         int tempDouble = (int)educationData.addGoldConfog.notAd.duration / (int)educationData.addGoldConfog.ad.duration;
-        mainNode.adapterNode.mainNode.doubleBtn.title = String.Format(Common.LocalizedStringForKey("get X{0} {1}"), tempDouble, count.toMPString());
+        mainNode.adapterNode.mainNode.doubleBtn.title = String.Format(Common.Common.LocalizedStringForKey("get X{0} {1}"), tempDouble, count.toMPString());
         this.mainNode.adapterNode.mainNode.doubleBtn.touchable = true;
     }
 
@@ -90,7 +90,7 @@ public class AddGoldWindow : PopupWindow<AddGoldPropUI.AddGoldMainNode>
     private void reloadCostGemView()
     {
         double gem = educationData.getOfflineOutputByTime((int)educationData.addGoldConfog.ad.duration) * educationData.addGoldConfog.ad.extra;
-        mainNode.adapterNode.mainNode.tripleBtn.title = string.Format(Common.LocalizedStringForKey("get {0}"), gem.toMPString());
+        mainNode.adapterNode.mainNode.tripleBtn.title = string.Format(Common.Common.LocalizedStringForKey("get {0}"), gem.toMPString());
     }
     private void adBtnEvent()
     {

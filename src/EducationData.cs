@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using IxneLix.CodeElegant;
 using GameLib.NotificationCenter;
-using Smart;
 
 public class EducationData
 {
@@ -212,7 +210,7 @@ public class EducationData
             get { return DataHandler<AdPropDataHandler>.Instance.adPropConfig.addGoldConfig; }
         }
         /// <summary>
-        /// Only the speed-up config gets a timed UI entry; it is the one stored in speedupUIData.
+        /// The speed-up and add-gold configs get a timed UI entry, kept in speedupUIData and addGoldUIData.
         /// </summary>
         private void startAdProp()
         {
@@ -224,6 +222,13 @@ public class EducationData
             dataOutput.disappearAdPropEvent += disappearAdPropEvent;
             _adPropUIDatas.Add(dataOutput);
             speedupUIData = dataOutput;        
+
+            AdPropUIData dataAddGold = new AdPropUIData();
+            dataAddGold.startAdProp(addGoldConfog, this);
+            dataAddGold.prepareAppearAdProp += prepareAppearAdPropEvent;
+            dataAddGold.disappearAdPropEvent += disappearAdPropEvent;
+            _adPropUIDatas.Add(dataAddGold);
+            addGoldUIData = dataAddGold;
         }
         private void stopAdProp()
         {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using GamePurchasing;
-using EducationObjectData;
 using EducationUI;
 
 /// <summary>

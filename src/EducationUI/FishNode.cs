@@ -72,13 +72,14 @@ namespace EducationUI
 		}
 
 		/// <summary>
-		/// Handlers are removed from the clips of the current status page only; base.Dispose is not
-		/// called here.
+		/// Handlers are removed from the clips of the current status page only, then the node is
+		/// disposed.
 		/// </summary>
 		public override void Dispose()
 		{
 			dropAni.onPlayEnd.Remove(onDropPlayEndEvent);
 			growAni2.onPlayEnd.Remove(onGrowPlayEndEvent);
+			base.Dispose();
 		}
 
 		public static FishNode CreateInstance(FishUIData uiData, bool createTipsSa = false)
@@ -121,8 +122,7 @@ namespace EducationUI
 
 			growAni2.SetPlaySettings(0, -1, 1, -1);
 
-			// Returns a fixed 0.6 seconds, not SheepGrowDelay as the other node does.
-			return 0.6f;
+			return SheepGrowDelay;
 		}
 
 		public float playGrowHoldAni()

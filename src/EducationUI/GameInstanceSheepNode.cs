@@ -84,6 +84,7 @@ namespace EducationUI
 			{
 				growAni2.onPlayEnd.Remove(onGrowPlayEndEvent);
 			}
+			base.Dispose();
 		}
 
 		public void updateByUIData(FishUIData uiData)

@@ -4,6 +4,7 @@ using UnityEngine.Purchasing;
 
 namespace EducationUI
 {
+	using Common;
 	/// <summary>
 	/// One menu row whose look and tap action depend on _type, set by the reload methods.
 	/// </summary>

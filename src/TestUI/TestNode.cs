@@ -3,12 +3,12 @@ using FairyGUI.Utils;
 using System.Collections.Generic;
 using UnityEngine;
 using Common;
-using EducationSource;
 using EducationUI;
 using GameLib.NotificationCenter;
 
 namespace TestUI
 {
+    using Common;
     /// <summary>
     /// Debug panel listing tester actions; each row's "action" string is the name of a private
     /// method on this class, invoked by reflection when the row is clicked.
@@ -120,8 +120,7 @@ namespace TestUI
         }
         private void testAddGold()
         {
-            // The label says 100000000 but the amount passed is 1e21.
-            EducationNode.Instance.mainData.outputAddGold(1e21f, false, true);
+            EducationNode.Instance.mainData.outputAddGold(1e8, false, true);
         }
         private void testAddGem()
         {
@@ -212,7 +211,7 @@ namespace TestUI
                 {
                     // Only locked or already-obtained entries are passed to unlockBuoy; the rest
                     // are left as they are.
-                    if (data.status == (int)EducationSource.BuoyData.BuoyStatus.LOCK || data.status == (int)EducationSource.BuoyData.BuoyStatus.ALREADYGET)
+                    if (data.status == (int)BuoyData.BuoyStatus.LOCK || data.status == (int)BuoyData.BuoyStatus.ALREADYGET)
                     {
                         EducationNode.Instance.mainData.unlockBuoy(data);
                     }
