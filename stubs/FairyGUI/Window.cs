@@ -106,7 +106,6 @@ namespace FairyGUI
             _items.Add(new Item { interval = interval, repeat = repeat, callback = callback, param = param });
         }
 
-        public void AddUpdate(TimerCallback callback) { Add(0, 0, callback); }
         public void Remove(TimerCallback callback) { _items.RemoveAll(t => t.callback.Equals(callback)); }
 
         internal void Update(float dt)
