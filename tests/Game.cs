@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using FairyGUI;
 using UnityEngine;
 using Xunit;
@@ -61,6 +65,33 @@ static class Game
         for (int i = GRoot.inst.numChildren - 1; i >= 0; i--)
             if (GRoot.inst.GetChildAt(i) is T window) return window;
         return null;
+    }
+
+    public static byte[] Png => File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources/Icons/gem.png"));
+
+    // A web site on a free port of this machine: answer(path, n) gives the status and body of the path's n-th request.
+    public static string Site(Func<string, int, (int, byte[])> answer, out ConcurrentDictionary<string, int> hits)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string site = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+        probe.Stop();
+        var http = new HttpListener();
+        http.Prefixes.Add(site);
+        http.Start();
+        var counts = hits = new ConcurrentDictionary<string, int>();
+        Task.Run(async () =>
+        {
+            while (true)
+            {
+                var ctx = await http.GetContextAsync();
+                string path = ctx.Request.Url.AbsolutePath;
+                (ctx.Response.StatusCode, byte[] body) = answer(path, counts.AddOrUpdate(path, 1, (_, n) => n + 1));
+                ctx.Response.OutputStream.Write(body);
+                ctx.Response.Close();
+            }
+        });
+        return site;
     }
 
     public static EducationUI.MenuCellNode Row(int index) => (EducationUI.MenuCellNode)Scene.menuList.GetChildAt(index);

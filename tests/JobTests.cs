@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
+using System.Text.Json.Nodes;
 using CommonUI;
 using EducationUI;
 using FairyGUI;
@@ -66,9 +64,12 @@ public class JobTests
         Assert.True(fish.cutAni.playing && fish.dropAni.visible && fish.dropAni.playing);
         Game.Run(1.1f);
         Assert.Equal(("grow", false), (fish.sheepController.selectedPage, fish.dropAni.visible));
+        Panel(17); // the black sheep: its own gold, output x2
+        Game.Run(3);
+        Assert.Equal((10.0, 25.0), (Data.getRealGold, DataHandler<ResourceDataHandler>.Instance.GetCacheData(1).count));
         Data.speedupAddRemainTime(); // twice as fast: two shearings in 3 s
         Game.Run(3);
-        Assert.Equal("35", Scene.goldLabel.text);
+        Assert.Equal("30", Scene.goldLabel.text);
     }
 
     static void Upgrade(int row, Func<FishData, int> level, Func<FishData, double> cost, string desc, int max)
@@ -186,6 +187,8 @@ public class JobTests
         Game.Tap(content.getBtn);
         Assert.Equal("100", Scene.gemLabel.text);
         Assert.Null(Game.Window<IAPTransactionWindow>());
+        Data.addGem(1); // the label follows gems again
+        Assert.Equal("101", Scene.gemLabel.text);
 
         GamePurchasing.IAPManager.Instance.AddVerifiedTransaction("1"); // remove ads
         Game.Run(0.1f);
@@ -205,10 +208,16 @@ public class JobTests
         Game.Run(59);
         Assert.False(button.visible);
         Game.Run(1.2f); // speed-up prop due at 60 s
+        AdsManager.Instance.rewardedResult = false; // an ad not watched grants nothing
         Game.Tap(button);
-        Assert.Equal((2f, false), (Data.multipleSpeed, button.visible));
-        Assert.Equal("3.33/s", Scene.outputLabel.text);
-        Game.Run(119); // the add-gold prop is shown from 150 s to 180 s
+        Assert.Equal((1f, true), (Data.multipleSpeed, button.visible));
+        AdsManager.Instance.rewardedResult = true;
+        Game.Tap(button);
+        Assert.Equal((2f, false, "3.33/s"), (Data.multipleSpeed, button.visible, Scene.outputLabel.text));
+        Game.Run(60.5f); // due again: a second ad extends the boost to 300 s, not its factor
+        Game.Tap(button);
+        Assert.Equal(2f, Data.multipleSpeed);
+        Game.Run(30); // the add-gold prop is shown from 150 s to 180 s
         for (int round = 0; round < 3; round++)
         {
             Game.Tap(button);
@@ -217,16 +226,17 @@ public class JobTests
             Assert.Equal(round < 2 ? ("ad", "ad") : ("noAd", "free"), (content.adStatus.selectedPage, content.doubleBtn.status.selectedPage));
             double gold = Data.getRealGold;
             int level = Data.userData.userLevel;
+            if (round == 0)
+            {
+                AdsManager.Instance.rewardedResult = false;
+                Game.Tap(content.doubleBtn);
+                Assert.Equal((gold, true), (Data.getRealGold, button.visible));
+                AdsManager.Instance.rewardedResult = true;
+            }
             Game.Tap(round == 1 ? content.tripleBtn : content.doubleBtn);
             Assert.Equal(gold + 200 + (Data.userData.userLevel > level ? Data.getLevelUpGetGold() : 0), Data.getRealGold);
             Assert.False(button.visible);
             Assert.Null(Game.Window<AddGoldWindow>());
-            if (round == 0)
-            {
-                Assert.Equal(2f, Data.multipleSpeed);
-                Game.Run(1.2f); // the speed-up ends at 180 s
-                Assert.Equal(1f, Data.multipleSpeed);
-            }
             if (round == 1)
             {
                 GamePurchasing.IAPManager.Instance.AddVerifiedTransaction("1"); // ads removed
@@ -234,6 +244,10 @@ public class JobTests
             }
             Panel(11); // both props due again: the add-gold one shows last
         }
+        Game.Run(149);
+        Assert.Equal(2f, Data.multipleSpeed);
+        Game.Run(1);
+        Assert.Equal(1f, Data.multipleSpeed);
     }
 
     [Fact]
@@ -241,13 +255,12 @@ public class JobTests
     {
         Game.Start();
         Game.Run(1);
-        var main = DataHandler<EventDataHandler>.Instance.allEventDataList[0];
         UnityEngine.Engine.Focus(false);
-        main.lastOfflineTime -= 30; // under the minimum
+        Data.currentEventData.lastOfflineTime -= 30; // under the minimum
         UnityEngine.Engine.Focus(true);
         Assert.Null(Game.Window<OfflineRewardWindow>());
         UnityEngine.Engine.Focus(false);
-        main.lastOfflineTime -= 10000; // clamped to 7200 s: 12000 gold, half of it paid
+        Data.currentEventData.lastOfflineTime -= 10000; // clamped to 7200 s: 12000 gold, half of it paid
         UnityEngine.Engine.Focus(true);
         var w = Game.Window<OfflineRewardWindow>();
         Assert.Equal("Your sheep earned 6K gold while you were away.", Alert(w).contentLabel.text);
@@ -255,6 +268,16 @@ public class JobTests
         Game.Tap(w.ConfirmButton);
         Assert.Equal(gold + 6000, Data.getRealGold);
         Assert.Null(Game.Window<OfflineRewardWindow>());
+
+        Panel(17); // the black sheep, then away from it before a new start
+        string file = Path.Combine(Game.Dir, "db", "event.json");
+        JsonNode events = JsonNode.Parse(File.ReadAllText(file));
+        events[1]["lastOfflineTime"] = (int)events[1]["lastOfflineTime"] - 10000;
+        File.WriteAllText(file, events.ToJsonString());
+        Game.Start(Game.Dir);
+        double main = DataHandler<ResourceDataHandler>.Instance.GetCacheData(1).count;
+        Game.Tap(Game.Window<OfflineRewardWindow>().ConfirmButton);
+        Assert.Equal((6000.0, main), (Data.getRealGold, DataHandler<ResourceDataHandler>.Instance.GetCacheData(1).count));
     }
 
     [Fact]
@@ -278,21 +301,23 @@ public class JobTests
         Data.addGold(1000);
         Game.Tap(Game.Row(1)); // speed Lv:2
         Game.Tap(Game.Row(4)); // razor 2
-        Panel(14); // Lv:2
-        Panel(17); // to the black sheep
+        Game.Tap(Game.Row(3)); // razor 1 Lv:2
+        LevelTo(5);
+        Game.Tap(Game.Row(0));
+        Game.Tap(Game.Window<RebirthWindow>().ConfirmButton); // to the black sheep
         Data.addGold(7);
         Game.Run(0.1f);
         Func<string> state = () => string.Join("|", Scene.fishNode.status.selectedPage, Scene.goldLabel.text, Scene.levelLabel.text,
-            Scene.outputLabel.text, Rows, Game.Row(1).node.levelLabel.text, Game.Row(4).node.levelLabel.text);
+            Scene.outputLabel.text, Rows, Game.Row(1).node.levelLabel.text, Game.Row(3).node.descLabel.text, Game.Row(4).node.priceLabel.text,
+            DataHandler<ResourceDataHandler>.Instance.GetCacheData(1).count);
         string saved = state();
         Game.Start(Game.Dir);
-        Assert.Equal("event1|7|Lv:2|13.75/s|8|Lv:2|Lv:1", saved);
+        Assert.Equal("event1|7|Lv:5|14.09/s|8|Lv:2|Speed x1.10|195|2349.6", saved);
         Assert.Equal(saved, state());
-        Assert.Equal(960, DataHandler<ResourceDataHandler>.Instance.GetCacheData(1).count);
         Panel(3); // restart
-        Assert.Equal("main|20|Lv:1|1.67/s|7|Lv:1|Lv:1", state());
+        Assert.Equal("main|20|Lv:1|1.67/s|7|Lv:1|Speed x1.00|150|20", state());
         Game.Start(Game.Dir);
-        Assert.Equal("main|20|Lv:1|1.67/s|7|Lv:1|Lv:1", state());
+        Assert.Equal("main|20|Lv:1|1.67/s|7|Lv:1|Speed x1.00|150|20", state());
     }
 
     [Fact]
@@ -337,35 +362,15 @@ public class JobTests
         loader.url = "Icons/gold";
         Assert.NotNull(loader.texture);
 
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        string site = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
-        probe.Stop();
-        byte[] png = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources/Icons/gem.png"));
-        int hits = 0;
-        using var http = new HttpListener();
-        http.Prefixes.Add(site);
-        http.Start();
-        Task.Run(async () =>
-        {
-            while (true)
-            {
-                var ctx = await http.GetContextAsync();
-                hits++;
-                ctx.Response.StatusCode = ctx.Request.Url.AbsolutePath == "/sheep.png" ? 200 : 404;
-                if (ctx.Response.StatusCode == 200) ctx.Response.OutputStream.Write(png);
-                ctx.Response.Close();
-            }
-        });
+        string site = Game.Site((path, n) => (path == "/sheep.png" ? 200 : 404, Game.Png), out var hits);
         loader.url = site + "sheep.png";
         Assert.NotNull(loader.texture);
         var other = Game.Row(4).node.iconNode;
         other.url = site + "sheep.png";
         Assert.Same(loader.texture.nativeTexture, other.texture.nativeTexture);
-        Assert.Equal(1, hits);
-        other.url = site + "missing.png";
+        Assert.Equal(1, hits["/sheep.png"]);
+        other.url = site + "missing.png"; // an image, but with 404
         Assert.Null(other.texture);
-        Assert.Equal(2, hits);
     }
 
     [Fact]
@@ -412,8 +417,6 @@ public class JobTests
         Assert.False(Scene.fpsLabel.visible);
         Panel(15); // mini-game
         Game.Tap(Game.Window<GameInstanceWindow>().mainNode.closeButton);
-        Panel(3); // restart
-        Assert.Equal(("20", "0", "Lv:1", 7), (Scene.goldLabel.text, Scene.gemLabel.text, Scene.levelLabel.text, Rows));
         string[] sheep = { "main", "event1", "event2", "event3", "event4", "event5", "event6" };
         for (int i = 0; i < 7; i++)
         {

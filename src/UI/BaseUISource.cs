@@ -5,14 +5,12 @@ public class BaseUISource : IUISource
 {
     private string[] _packages;
 
-    public string fileName { get; set; }
     public bool loaded { get; private set; }
 
     public BaseUISource(bool isAsync, string[] packages)
     {
         // Packages load at once here, so isAsync changes nothing.
         _packages = packages;
-        fileName = string.Join(",", packages);
     }
 
     public void Load(UILoadCallback callback)
@@ -27,6 +25,4 @@ public class BaseUISource : IUISource
         foreach (var name in _packages) UIPackage.RemovePackage(name);
         loaded = false;
     }
-
-    public void Cancel() { }
 }

@@ -77,11 +77,9 @@ namespace FairyGUI
                 }
                 GObject o = tag switch
                 {
-                    "component" => (A("pkg") == null ? _pkg : UIPackage.Find(A("pkg")))?.Create(A("src"))
-                        ?? throw new System.Exception("UI component not found: " + A("pkg") + "/" + A("src")),
+                    "component" => _pkg.Create(A("src")) ?? throw new System.Exception("UI component not found: " + A("src")),
                     "text" => new GTextField(),
                     "graph" => new GGraph(),
-                    "image" => new GImage(),
                     "loader" => UIObjectFactory.NewLoader(),
                     "movieclip" => new GMovieClip { frames = int.Parse(A("frames") ?? "1") },
                     "list" => new GList { _pkg = _pkg, _item = A("item") },
@@ -93,7 +91,7 @@ namespace FairyGUI
                 if (A("visible") == "false") o.visible = false;
                 AddChild(o);
             }
-            ConstructFromXML(new XML(_xml));
+            ConstructFromXML(new XML());
         }
 
         public virtual void ConstructFromXML(XML xml) { }
@@ -126,5 +124,4 @@ namespace FairyGUI
 
     public class GTextField : GObject { }
     public class GGraph : GObject { }
-    public class GImage : GObject { }
 }

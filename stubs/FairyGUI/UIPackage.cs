@@ -12,7 +12,7 @@ namespace FairyGUI
         static Dictionary<string, UIPackage> _packages; // by name
         static Dictionary<string, UIPackage> packages => _packages ??= new Dictionary<string, UIPackage>();
 
-        public string name, id;
+        public string id;
         XElement _root;
 
         public static UIPackage AddPackage(string assetPath)
@@ -21,14 +21,10 @@ namespace FairyGUI
             var root = XElement.Parse(asset.text);
             string name = (string)root.Attribute("name");
             if (packages.TryGetValue(name, out var old)) return old;
-            return packages[name] = new UIPackage { name = name, id = (string)root.Attribute("id"), _root = root };
+            return packages[name] = new UIPackage { id = (string)root.Attribute("id"), _root = root };
         }
 
         public static void RemovePackage(string packageName) { packages.Remove(packageName); }
-
-        // By name, else by id.
-        internal static UIPackage Find(string key) =>
-            packages.TryGetValue(key, out var p) ? p : packages.Values.FirstOrDefault(x => x.id == key);
 
         public static GObject CreateObject(string pkgName, string resName) =>
             packages.TryGetValue(pkgName, out var p) ? p.Create(resName) : null;
@@ -62,11 +58,5 @@ namespace FairyGUI
 
 namespace FairyGUI.Utils
 {
-    public class XML
-    {
-        XElement _e;
-        public XML(XElement element) { _e = element; }
-        public string name => _e.Name.LocalName;
-        public string GetAttribute(string attrName) => (string)_e.Attribute(attrName);
-    }
+    public class XML { }
 }

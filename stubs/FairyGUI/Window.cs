@@ -7,10 +7,8 @@ namespace FairyGUI
 {
     public interface IUISource
     {
-        string fileName { get; set; }
         bool loaded { get; }
         void Load(UILoadCallback callback);
-        void Cancel();
     }
 
     public class Window : GComponent
@@ -30,7 +28,6 @@ namespace FairyGUI
             }
         }
 
-        public bool isShowing => parent != null;
         public void AddUISource(IUISource source) { _sources.Add(source); }
         public void Show() { GRoot.inst.ShowWindow(this); }
         public void Hide() { GRoot.inst.HideWindow(this); }
@@ -97,13 +94,13 @@ namespace FairyGUI
         static Timers _inst;
         public static Timers inst => _inst ??= new Timers();
 
-        class Item { public float interval, elapsed; public int repeat, count; public TimerCallback callback; public object param; }
+        class Item { public float interval, elapsed; public int repeat, count; public TimerCallback callback; }
         List<Item> _items = new List<Item>();
 
-        public void Add(float interval, int repeat, TimerCallback callback, object param = null)
+        public void Add(float interval, int repeat, TimerCallback callback)
         {
             Remove(callback);
-            _items.Add(new Item { interval = interval, repeat = repeat, callback = callback, param = param });
+            _items.Add(new Item { interval = interval, repeat = repeat, callback = callback });
         }
 
         public void Remove(TimerCallback callback) { _items.RemoveAll(t => t.callback.Equals(callback)); }
@@ -117,7 +114,7 @@ namespace FairyGUI
                 if (t.elapsed < t.interval) continue;
                 t.elapsed = t.interval > 0 ? t.elapsed % t.interval : 0;
                 if (t.repeat > 0 && ++t.count >= t.repeat) _items.Remove(t);
-                t.callback(t.param);
+                t.callback(null);
             }
         }
     }

@@ -1,17 +1,14 @@
-// Stand-in for the ads service: no ads; a rewarded video counts as watched (rewardedResult), other calls are logged and counted.
+// Stand-in for the ads service: no ads; a rewarded video counts as watched (rewardedResult), interstitials are counted, calls are logged.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public delegate void OnRequestAdResult(AdsType type, bool result);
-public enum AdsType { RewardedVideo, Interstitial }
+public enum AdsType { RewardedVideo }
 
 public class AdsManager
 {
     static AdsManager _instance;
-    static List<string> _trackedAds;
     public static AdsManager Instance => _instance ??= new AdsManager();
-    public static List<string> trackedAds => _trackedAds ??= new List<string>();
 
     public event OnRequestAdResult requestAdResultEvent;
     public bool rewardedResult = true;
@@ -30,9 +27,5 @@ public class AdsManager
         interstitialCount++;
     }
 
-    public static void TrackingAds(int eventId, string place)
-    {
-        Debug.Log($"Ads: tracking {place} (event {eventId})");
-        trackedAds.Add(place);
-    }
+    public static void TrackingAds(int eventId, string place) => Debug.Log($"Ads: tracking {place} (event {eventId})");
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace GameHTTP;
 
 public delegate void HTTPRequestHandler(HTTPRequest request, HTTPMessage response);
-public enum ErrorPopupType { None, Alert }
+public enum ErrorPopupType { None }
 
 public class HTTPMessage
 {

@@ -6,7 +6,6 @@ namespace GameLib.NotificationCenter;
 
 public class NotificationMessage
 {
-    public string Name;
     public object Source;
     public object UserInfo;
 }
@@ -27,7 +26,7 @@ public class NotificationCenter
 
     public void Post(string name, object source = null, object userInfo = null)
     {
-        var msg = new NotificationMessage { Name = name, Source = source, UserInfo = userInfo };
+        var msg = new NotificationMessage { Source = source, UserInfo = userInfo };
         foreach (var e in entries.ToArray())
             if (e.name == name) e.action(msg);
     }

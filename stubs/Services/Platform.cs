@@ -1,7 +1,6 @@
 // Stand-ins for the platform services: channel analytics, sign-in (a local guest id), push
-// notifications, haptics. They record and log calls, nothing more.
+// notifications (never allowed), haptics. They log calls, nothing more.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GameSDK
@@ -10,16 +9,9 @@ namespace GameSDK
     {
         static ChannelManager _instance;
         public static ChannelManager Instance => _instance ??= new ChannelManager();
-        public List<string> events = new List<string>();
 
-        public void TrackingClickButton(string userId, string name, int eventId) => Record($"click {name} user={userId} event={eventId}");
-        public void TrackingEventLevelAchievedEvent(string userId, int level, int eventId) => Record($"level {level} user={userId} event={eventId}");
-
-        void Record(string e)
-        {
-            events.Add(e);
-            Debug.Log("Channel: " + e);
-        }
+        public void TrackingClickButton(string userId, string name, int eventId) => Debug.Log($"Channel: click {name} user={userId} event={eventId}");
+        public void TrackingEventLevelAchievedEvent(string userId, int level, int eventId) => Debug.Log($"Channel: level {level} user={userId} event={eventId}");
     }
 }
 
@@ -52,24 +44,12 @@ public class UserBaseDataHandler
 
 public class NotificationManager
 {
-    public bool notificationsAllowed;
-    public int scheduledCount;
-    public bool GetNotificationsAllowed() => notificationsAllowed;
+    public bool GetNotificationsAllowed() => false;
 
-    public void ScheduleLogin()
-    {
-        Debug.Log("Notifications: login reminder scheduled");
-        scheduledCount++;
-    }
+    public void ScheduleLogin() => Debug.Log("Notifications: login reminder scheduled");
 }
 
 public static class TapticEngine
 {
-    public static int errorCount;
-
-    public static void TriggerError()
-    {
-        Debug.Log("Taptic: error");
-        errorCount++;
-    }
+    public static void TriggerError() => Debug.Log("Taptic: error");
 }

@@ -8,18 +8,16 @@ namespace UnityEngine;
 
 public class MonoBehaviour : Object
 {
-    public GameObject gameObject;
     internal bool started;
 }
 
 public class GameObject : Object
 {
-    public string name;
-    public GameObject(string name) { this.name = name; }
+    public GameObject(string name) { }
 
     public T AddComponent<T>() where T : MonoBehaviour, new()
     {
-        var c = new T { gameObject = this };
+        var c = new T();
         Engine.Call(c, "Awake");
         (Engine.behaviours ??= new List<MonoBehaviour>()).Add(c);
         return c;

@@ -30,15 +30,13 @@ namespace ComingSoonUI
 
 	public partial class ComingSoonContentNode : GComponent
 	{
-		public GTextField contentLabel;
 		public GButton doubleBtn;
 		public const string URL = "ui://c5oon7uic2";
 
 		public override void ConstructFromXML(XML xml)
 		{
 			base.ConstructFromXML(xml);
-			contentLabel = (GTextField)GetChildAt(0);
-			doubleBtn = (GButton)GetChildAt(1);
+			doubleBtn = (GButton)GetChildAt(0);
 		}
 	}
 }
