@@ -1,5 +1,4 @@
 // Replacement for the FairyGUI UI library (not available from any registry): windows, the stage root, its ticking behaviour and timers. Draws nothing.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,25 +32,11 @@ namespace FairyGUI
         public void Hide() { GRoot.inst.HideWindow(this); }
         protected virtual void OnInit() { }
 
-        // Loads the sources not yet loaded, then runs OnInit once, then done.
-        internal void Prepare(Action done)
+        // Loads the sources not yet loaded (they load at once here), then runs OnInit once.
+        internal void Prepare()
         {
-            var pending = _sources.FindAll(s => !s.loaded);
-            int n = pending.Count;
-            void Ready()
-            {
-                if (!_inited) { _inited = true; OnInit(); }
-                done();
-            }
-            if (n == 0) Ready();
-            foreach (var s in pending) s.Load(() => { if (--n == 0) Ready(); });
-        }
-
-        public override void Dispose()
-        {
-            if (isDisposed) return;
-            Hide();
-            base.Dispose();
+            foreach (var s in _sources) if (!s.loaded) s.Load(() => { });
+            if (!_inited) { _inited = true; OnInit(); }
         }
     }
 
@@ -72,7 +57,7 @@ namespace FairyGUI
             }
         }
 
-        public void ShowWindow(Window win) { win.Prepare(() => AddChild(win)); }
+        public void ShowWindow(Window win) { win.Prepare(); AddChild(win); }
         public void HideWindow(Window win) { RemoveChild(win, false); }
     }
 
