@@ -56,6 +56,7 @@ public class EducationData
         // Must run first: startBuoy, startFish, startResource and checkPopupOffline all read
         // currentEventData set here.
         preloadEvent();//预加载event的配置
+        startEvent();
         startUser();//注册用户数据更新时的相关变更通知
         startResource();//资源数据相关处理（账户金钱、钻石等）
         startFaceBook();//注册FaceBook事件
@@ -508,8 +509,7 @@ public class EducationData
 
     public EventUIData getEventUIData(int id)
     {
-        // Throws if startEvent has not built the map or the id is unknown; refreshes values on
-        // every access.
+        // Throws if the id is unknown; refreshes values on every access.
         EventUIData data = _eventUIDatas[(id)];
         data.updateValue();
         return data;
@@ -817,7 +817,7 @@ public class EducationData
     /// </summary>
     private void updateResource(float dt)
     {
-        multipleOutput = currentEventData.config.Extra;
+        float output = currentEventData.config.Extra;
         multipleSpeed = 1f;
         multipleGold = 1f;
         foreach (var v in _multipleDatas)
@@ -825,13 +825,14 @@ public class EducationData
             v.Value.update(dt);
             if (v.Value.type == 1)
             {
-                multipleOutput *= v.Value.multiple;
+                output *= v.Value.multiple;
             }
             else if (v.Value.type == 2)
             {
                 multipleSpeed *= v.Value.multiple;
             }
         }
+        multipleOutput = output;
         // A speed factor of zero is treated as no boost, so multipleSpeed is never zero here.
         if (FloatConvert.isAbsZero(multipleSpeed))
         {

@@ -126,11 +126,13 @@ public class JobTests
             LevelTo(Data.currentEventData.config.UnlockLevel);
             Assert.Equal("unlocking", Page(0));
             Game.Tap(Game.Row(0));
+            var fish = Scene.fishNode;
             var w = Game.Window<RebirthWindow>();
             if (id == 1) Assert.Equal("Move on to the Black Sheep? Your gold there starts from zero.", Alert(w).contentLabel.text);
             Game.Tap(w.ConfirmButton);
             Assert.Equal(("event" + id, "event" + id, "0"), (Data.currentEventData.config.Key, Scene.fishNode.status.selectedPage, Scene.goldLabel.text));
             Assert.Equal(("lock", "Lv:" + (5 + 5 * id)), (Page(0), Game.Row(0).node.lockLabel.text));
+            Assert.True(fish.isDisposed && Data.getEventUIData(id).unlocked); // the old scene is released
         }
         Assert.Equal("????", Game.Row(0).node.nameLabel.text); // next is scene 6
         LevelTo(30);
@@ -337,9 +339,10 @@ public class JobTests
 
         var b = new SimpleAlertWindow("T2", "C2", SimpleAlertWindowType.OnlyOkBtn, null, () => cancel++);
         var c = new SimpleAlertWindow(null, "C3", (SimpleAlertWindowType)2);
+        c.SetViewContent("C5"); // before it is shown: kept for the view
         PopupManager.Instance.ShowWindow(b);
         PopupManager.Instance.ShowWindow(c);
-        Assert.Equal(("onlyOkBtn", "noBtn", ""), (Alert(b).status.selectedPage, Alert(c).status.selectedPage, Alert(c).background.text));
+        Assert.Equal(("onlyOkBtn", "noBtn", "", "C5"), (Alert(b).status.selectedPage, Alert(c).status.selectedPage, Alert(c).background.text, Alert(c).contentLabel.text));
         b.CloseWindowDoEvent(() => removed++);
         Assert.Equal((2, 1, c), (cancel, removed, Game.Window<SimpleAlertWindow>()));
         c.CloseWindowDoEvent();
@@ -442,6 +445,6 @@ public class JobTests
         Game.Run(0.7f); // the next sheep after the cut's delay
         Assert.Equal(("hold", false), (sheep.sheepController.selectedPage, sheep.dropAni.visible));
         Game.Tap(w.mainNode.closeButton);
-        Assert.Null(Game.Window<GameInstanceWindow>());
+        Assert.True(Game.Window<GameInstanceWindow>() == null && sheep.isDisposed);
     }
 }

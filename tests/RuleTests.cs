@@ -24,14 +24,14 @@ public class RuleTests
     }
 
     [Fact]
-    public void FreeAdUpgradeNeedsMoreGoldThanCostAndCountsOnlyPaidUpgrades()
+    public void FreeAdUpgradeNeedsTheCostInGoldAndCountsOnlyPaidUpgrades()
     {
         Game.Start();
         EducationData d = Game.Data;
         EducationUI.MenuCellNode speed = Game.Row(1), output = Game.Row(2);
         d.costGold(d.getTotalGold - d.fishData.speedCost);             // gold == cost
         Assert.Equal(d.fishData.speedCost, d.getTotalGold);
-        Assert.False(speed.touchable);
+        Assert.True(speed.touchable);
         d.addGold(1e9);
         for (int i = 0; i < 5; i++) Game.Tap(speed);
         d.addGold(1);                                                  // any gold change redraws the rows

@@ -126,7 +126,7 @@ namespace CommonUI
         public void SetViewContent(String content)
         {
             _content = content;
-            if (_content != null)
+            if (_content != null && this.mainNode != null)
             {
                 this.mainNode.adapterNode.contentNode.contentLabel.text = _content;
             }

@@ -237,9 +237,7 @@ namespace EducationUI
 				}
 				else
 				{
-					// Gold must be strictly more than the cost; equal gold leaves the button
-					// disabled.
-					this.touchable = _fishData.speedCost < eduData.getTotalGold;
+					this.touchable = _fishData.speedCost <= eduData.getTotalGold;
 					node.priceLabel.text = ObjectConvert.toMPString(_fishData.speedCost);
 					if (this.touchable)
 					{
@@ -275,7 +273,7 @@ namespace EducationUI
 				}
 				else
 				{
-					this.touchable = _fishData.outputCost < eduData.getTotalGold;
+					this.touchable = _fishData.outputCost <= eduData.getTotalGold;
 					node.priceLabel.text = ObjectConvert.toMPString(_fishData.outputCost);
 					if (this.touchable)
 					{
@@ -309,11 +307,12 @@ namespace EducationUI
 				}
 				else if (_buoyData.status == 1)
 				{
+					this.touchable = false;
 					node.status.selectedPage = "lock";
 				}
 				else
 				{
-					this.touchable = _buoyData.cost < eduData.getTotalGold;
+					this.touchable = _buoyData.cost <= eduData.getTotalGold;
 					node.priceLabel.text = ObjectConvert.toMPString(_buoyData.cost);
 					if (this.touchable)
 					{
