@@ -334,8 +334,8 @@ public class EducationData
     {
         get
         {
-            // Status 3 is the state counted as unlocked here and in offline output.
-            return _currentEventBuoyList.FindAll(x => x.status == 3);
+            // UNLOCK is the state counted as unlocked here and in offline output.
+            return _currentEventBuoyList.FindAll(x => x.status == (int)BuoyData.BuoyStatus.UNLOCK);
         }
     }
 
@@ -348,9 +348,9 @@ public class EducationData
     {
         get
         {
-            // Buoys shown are unlocked (3) or ready to unlock (2); status 1 stays hidden.
-            List<BuoyData> list = _currentEventBuoyList.FindAll(x =>x.status == 3 
-                                                                  ||x.status == 2);
+            // Buoys shown are UNLOCK or ALREADYGET (ready to unlock); LOCK stays hidden.
+            List<BuoyData> list = _currentEventBuoyList.FindAll(x =>x.status == (int)BuoyData.BuoyStatus.UNLOCK 
+                                                                  ||x.status == (int)BuoyData.BuoyStatus.ALREADYGET);
             return list;
         }
     }
@@ -387,8 +387,8 @@ public class EducationData
         _buoyUIDatas.Clear();
     }
     /// <summary>
-    /// A locked buoy (status 1) becomes unlockable (2) only when the buoy before it in the array is
-    /// unlocked (3); index 0 has no predecessor and is skipped. One pass moves each buoy at most
+    /// A LOCK buoy becomes ALREADYGET (unlockable) only when the buoy before it in the array is
+    /// UNLOCK; index 0 has no predecessor and is skipped. One pass moves each buoy at most
     /// one step.
     /// </summary>
     public void uplockingBuoy()
@@ -396,16 +396,16 @@ public class EducationData
         for (int i = 0; i < buoyDatas.Length; i++)
         {
             BuoyData data = buoyDatas[i];
-            if (data.status == 1)
+            if (data.status == (int)BuoyData.BuoyStatus.LOCK)
             {
                 int unlockIndex = i - 1;
                 if (unlockIndex <=-1)
                     continue;
 
                 BuoyData unlockData = buoyDatas[unlockIndex];
-                if (unlockData.status == 3)
+                if (unlockData.status == (int)BuoyData.BuoyStatus.UNLOCK)
                 {
-                    data.status = 2;
+                    data.status = (int)BuoyData.BuoyStatus.ALREADYGET;
                 }
             }
         }
@@ -427,13 +427,13 @@ public class EducationData
 
     public void upgradeBuoy(BuoyData data)
     {
-        // Status 2 means this tap unlocks; status 3 levels up; other statuses change nothing but
+        // ALREADYGET means this tap unlocks; UNLOCK levels up; other statuses change nothing but
         // still reschedule the notification and save.
-        if (data.status == 2)
+        if (data.status == (int)BuoyData.BuoyStatus.ALREADYGET)
         {
             unlockBuoy(data);
         }
-        else if (data.status == 3)
+        else if (data.status == (int)BuoyData.BuoyStatus.UNLOCK)
         {
             data.upgradeLevel();
             upgradeBuoyEvent(data);
@@ -599,7 +599,7 @@ public class EducationData
         double buoyOutput = 0;
         foreach (BuoyData buoy in buoyDatas)
         {
-            if (buoy.status == 3)
+            if (buoy.status == (int)BuoyData.BuoyStatus.UNLOCK)
             {
                 buoyOutput += buoy.speed;
             }
@@ -1222,7 +1222,7 @@ public struct ClaimRewardParameters
 
 public class EventData
 {
-    public const int SonnId = 6;
+    public const int SoonId = 6;
     public int status = 0;//0,sleeping;1坚持;2结束
     public EventUIData uiData;
     public int lastOfflineTime = 0;

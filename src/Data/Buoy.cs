@@ -20,7 +20,7 @@ public class BuoyData
 
     public int id, status, level = 1;
     public double speed; // the razor's share of the output
-    public double cost;  // to unlock (status 2), else to reach the next level
+    public double cost;  // to unlock (ALREADYGET), else to reach the next level
     public bool isMaxLevel;
     public ObjectConfig objectConfig;
     BuoyConfig _config;
@@ -37,13 +37,13 @@ public class BuoyData
     internal void refresh()
     {
         speed = _config.speed * Mathd.Pow(_config.speedCF, level - 1);
-        cost = _config.cost * Mathd.Pow(_config.costCF, status == 3 ? level : level - 1);
+        cost = _config.cost * Mathd.Pow(_config.costCF, status == (int)BuoyStatus.UNLOCK ? level : level - 1);
         isMaxLevel = level >= _config.maxLevel;
     }
 
     public void unlock()
     {
-        status = 3;
+        status = (int)BuoyStatus.UNLOCK;
         refresh();
     }
 

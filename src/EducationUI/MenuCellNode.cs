@@ -171,9 +171,9 @@ namespace EducationUI
 			{
 				// The unlock level comes from the current event, not from _nextEventData.
 				var unlockLevel = eduData.currentEventData.config.UnlockLevel;
-				// Event id 6 is shown as a locked placeholder and opens a coming-soon window
+				// The SoonId event is shown as a locked placeholder and opens a coming-soon window
 				// instead.
-				if (_nextEventData != null && _nextEventData.id != 6)
+				if (_nextEventData != null && _nextEventData.id != EventData.SoonId)
 				{
 					// The null test is always true inside this branch.
 					this.touchable = eduData.userData.userLevel >= unlockLevel && _nextEventData != null;
@@ -202,7 +202,7 @@ namespace EducationUI
 						node.iconNode.url = EducationNode.Instance.mainData.currentEventData.objectConfig.Url;
 					}
 				}
-				else if (_nextEventData != null && _nextEventData.id == 6)
+				else if (_nextEventData != null && _nextEventData.id == EventData.SoonId)
 				{
 					this.touchable = eduData.userData.userLevel >= unlockLevel;
 					node.nameLabel.text = "????" ;
@@ -305,7 +305,7 @@ namespace EducationUI
 					node.levelLabel.text = Common.LocalizedStringForKey("MAX");
 					node.status.selectedPage = "maxLevel";
 				}
-				else if (_buoyData.status == 1)
+				else if (_buoyData.status == (int)BuoyData.BuoyStatus.LOCK)
 				{
 					this.touchable = false;
 					node.status.selectedPage = "lock";
@@ -363,12 +363,12 @@ namespace EducationUI
 		{
 			if (_type == MenuCellNodeType.ChangeScene)
 			{
-				if (_nextEventData != null && _nextEventData.id != 6)
+				if (_nextEventData != null && _nextEventData.id != EventData.SoonId)
 				{
 					var window = new RebirthWindow(_nextEventData);
 					PopupManager.Instance.ShowWindow(window);
 				}
-				else if (_nextEventData != null && _nextEventData.id == 6)
+				else if (_nextEventData != null && _nextEventData.id == EventData.SoonId)
 				{
 					var window = new ComingSoonWindow();
 					PopupManager.Instance.ShowWindow(window);
