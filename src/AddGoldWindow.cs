@@ -56,11 +56,11 @@ public class AddGoldWindow : PopupWindow<AddGoldPropUI.AddGoldMainNode>
     {
         // The amount is output for ad.duration seconds scaled by ad.extra; e.g. 60 s at 10/s with
         // extra 2 gives 1200.
-        double count = educationData.getOfflineOutputByTime((int)educationData.addGoldConfog.ad.duration) * educationData.addGoldConfog.ad.extra;
+        double count = educationData.getOfflineOutputByTime((int)educationData.addGoldConfig.ad.duration) * educationData.addGoldConfig.ad.extra;
         // Integer division, e.g. a notAd duration of 300 and an ad duration of 60 shows X5; an ad
         // duration of 0 throws.
-        int tempDouble = (int)educationData.addGoldConfog.notAd.duration / (int)educationData.addGoldConfog.ad.duration;
-        mainNode.adapterNode.mainNode.doubleBtn.title = String.Format(Common.Common.LocalizedStringForKey("get X{0} {1}"), tempDouble, count.toMPString());
+        int times = (int)educationData.addGoldConfig.notAd.duration / (int)educationData.addGoldConfig.ad.duration;
+        mainNode.adapterNode.mainNode.doubleBtn.title = String.Format(Common.Common.LocalizedStringForKey("get X{0} {1}"), times, count.toMPString());
         this.mainNode.adapterNode.mainNode.doubleBtn.touchable = true;
     }
 
@@ -81,7 +81,7 @@ public class AddGoldWindow : PopupWindow<AddGoldPropUI.AddGoldMainNode>
     }
     private void getAdReward()
     {
-        double count = educationData.getOfflineOutputByTime((int)educationData.addGoldConfog.ad.duration) * educationData.addGoldConfog.ad.extra;
+        double count = educationData.getOfflineOutputByTime((int)educationData.addGoldConfig.ad.duration) * educationData.addGoldConfig.ad.extra;
         educationData.outputAddGold(count, false, true);
         educationData.addGoldUIData.setAdPropOverStatus();
         _getReward = true;
@@ -89,7 +89,7 @@ public class AddGoldWindow : PopupWindow<AddGoldPropUI.AddGoldMainNode>
 
     private void reloadCostGemView()
     {
-        double gem = educationData.getOfflineOutputByTime((int)educationData.addGoldConfog.ad.duration) * educationData.addGoldConfog.ad.extra;
+        double gem = educationData.getOfflineOutputByTime((int)educationData.addGoldConfig.ad.duration) * educationData.addGoldConfig.ad.extra;
         mainNode.adapterNode.mainNode.tripleBtn.title = string.Format(Common.Common.LocalizedStringForKey("get {0}"), gem.toMPString());
     }
     private void adBtnEvent()
@@ -108,7 +108,7 @@ public class AddGoldWindow : PopupWindow<AddGoldPropUI.AddGoldMainNode>
     }
     private void costGemEvent()
     {
-        double count = educationData.getOfflineOutputByTime((int)educationData.addGoldConfog.ad.duration) * educationData.addGoldConfog.ad.extra;
+        double count = educationData.getOfflineOutputByTime((int)educationData.addGoldConfig.ad.duration) * educationData.addGoldConfig.ad.extra;
         educationData.outputAddGold(count, false, true);
         educationData.addGoldUIData.setAdPropOverStatus();
         _getReward = true;

@@ -12,10 +12,10 @@ public class CustomLoader : GLoader
 
     protected override void LoadExternal()
     {
-        Texture2D qTexture = (Texture2D)Resources.Load(this.url, typeof(Texture2D));
-        if (qTexture != null)
+        Texture2D resourceTexture = (Texture2D)Resources.Load(this.url, typeof(Texture2D));
+        if (resourceTexture != null)
         {
-            this.onExternalLoadSuccess(new NTexture(qTexture));
+            this.onExternalLoadSuccess(new NTexture(resourceTexture));
         }
         else
         {            

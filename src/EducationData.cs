@@ -135,8 +135,8 @@ public class EducationData
         
         foreach(var keyValue in _saveCacheCounts)
         {
-            IDataHandler _dataHandler = ConfigHandler<ModuleManager>.Instance.moduleDatas[keyValue.Key];
-            _dataHandler.SaveCacheData();
+            IDataHandler dataHandler = ConfigHandler<ModuleManager>.Instance.moduleDatas[keyValue.Key];
+            dataHandler.SaveCacheData();
         }
         _saveCacheCounts.Clear();
     }
@@ -154,8 +154,8 @@ public class EducationData
     /// </summary>
     private void saveCacheData()
     {
-        var _moduleDatas = ConfigHandler<ModuleManager>.Instance.moduleDatas;
-        foreach (var keyValue in _moduleDatas)
+        var moduleDatas = ConfigHandler<ModuleManager>.Instance.moduleDatas;
+        foreach (var keyValue in moduleDatas)
         {
             keyValue.Value.SaveCacheData();
         }
@@ -206,7 +206,7 @@ public class EducationData
         {
             get { return DataHandler<AdPropDataHandler>.Instance.adPropConfig.speedupConfig; }
         }
-        public AdPropConfig addGoldConfog
+        public AdPropConfig addGoldConfig
         {
             get { return DataHandler<AdPropDataHandler>.Instance.adPropConfig.addGoldConfig; }
         }
@@ -225,7 +225,7 @@ public class EducationData
             speedupUIData = dataOutput;        
 
             AdPropUIData dataAddGold = new AdPropUIData();
-            dataAddGold.startAdProp(addGoldConfog, this);
+            dataAddGold.startAdProp(addGoldConfig, this);
             dataAddGold.prepareAppearAdProp += prepareAppearAdPropEvent;
             dataAddGold.disappearAdPropEvent += disappearAdPropEvent;
             _adPropUIDatas.Add(dataAddGold);
@@ -1019,10 +1019,10 @@ public class EducationData
    
     public void claimRewardId(int rewardId)
     {
-        claimRewardIdByParamters(rewardId, ClaimRewardParameters.Default);
+        claimRewardIdByParameters(rewardId, ClaimRewardParameters.Default);
     }
 
-    public void claimRewardIdByParamters(int rewardId, ClaimRewardParameters parameters)
+    public void claimRewardIdByParameters(int rewardId, ClaimRewardParameters parameters)
     {
         claimRewardListByParameters(ConfigHandler<RewardDataHandler>.Instance.GetRewardList(rewardId), parameters);
     }
@@ -1089,7 +1089,7 @@ public class EducationData
         }
         else
         {
-            claimRewardIdByParamters(productConfig.RewardId, ClaimRewardParameters.Default);
+            claimRewardIdByParameters(productConfig.RewardId, ClaimRewardParameters.Default);
         }
         addCacheData("shop");
         return true;

@@ -46,10 +46,10 @@ public class IAPTransactionWindow : PopupWindow<IAPTransactionMainNode>
         if (_objectKeyCounts == null)
         {
             _objectKeyCounts = new List<ObjectKeyCount>();
-            var erry = SingletonData<IAPManager>.Instance.GetVerifiedIAPData();
-            if (erry != null && erry.Count != 0)
+            var transactions = SingletonData<IAPManager>.Instance.GetVerifiedIAPData();
+            if (transactions != null && transactions.Count != 0)
             {
-                foreach (var item in erry)
+                foreach (var item in transactions)
                 {
                     ShopProductConfig shopProductConfig = DataHandler<ShopDataHandler>.Instance.GetConfigData(item.productId.toInt());
                     
@@ -63,10 +63,10 @@ public class IAPTransactionWindow : PopupWindow<IAPTransactionMainNode>
                             _objectKeyCounts.Add(okc);
                         }
 
-                        bool cReward = educationData.claimShopProductReward(shopProductConfig);
+                        bool claimed = educationData.claimShopProductReward(shopProductConfig);
                         // A transaction is removed only when the claim succeeds, so a failed claim
                         // stays pending.
-                        if(cReward) SingletonData<IAPManager>.Instance.RemoveTransaction(item, true);
+                        if(claimed) SingletonData<IAPManager>.Instance.RemoveTransaction(item, true);
                     }
                 }
             }

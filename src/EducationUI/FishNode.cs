@@ -26,19 +26,19 @@ namespace EducationUI
 		/// Resolves the child of the selected status page each time; page index 0 maps to
 		/// "sheepNode1", so the clip getters below follow status.
 		/// </summary>
-		public GComponent sheepNpde { get { return GetChild(string.Format("sheepNode{0}", status.selectedIndex + 1)).asCom; } }
+		public GComponent sheepNode { get { return GetChild(string.Format("sheepNode{0}", status.selectedIndex + 1)).asCom; } }
 
-		public Controller sheepController { get { return sheepNpde.GetController("status"); } }
+		public Controller sheepController { get { return sheepNode.GetController("status"); } }
 
-		public GMovieClip cutAni { get { return (GMovieClip)sheepNpde.GetChild("cutAni"); } }
+		public GMovieClip cutAni { get { return (GMovieClip)sheepNode.GetChild("cutAni"); } }
 
-		public GMovieClip growAni1 { get { return (GMovieClip)sheepNpde.GetChild("growAni1"); } }
+		public GMovieClip growAni1 { get { return (GMovieClip)sheepNode.GetChild("growAni1"); } }
 
-		public GMovieClip growAni2 { get { return (GMovieClip)sheepNpde.GetChild("growAni2"); } }
+		public GMovieClip growAni2 { get { return (GMovieClip)sheepNode.GetChild("growAni2"); } }
 
-		public GMovieClip holdAni { get { return (GMovieClip)sheepNpde.GetChild("holdAni"); } }
+		public GMovieClip holdAni { get { return (GMovieClip)sheepNode.GetChild("holdAni"); } }
 
-		public GMovieClip dropAni { get { return (GMovieClip)sheepNpde.GetChild("dropAni"); } }
+		public GMovieClip dropAni { get { return (GMovieClip)sheepNode.GetChild("dropAni"); } }
 
 		public Controller status;
 		public SheepNode1 sheepNode1;
