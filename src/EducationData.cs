@@ -510,7 +510,7 @@ public class EducationData
     public EventUIData getEventUIData(int id)
     {
         // Throws if the id is unknown; refreshes values on every access.
-        EventUIData data = _eventUIDatas[(id)];
+        EventUIData data = _eventUIDatas[id];
         data.updateValue();
         return data;
     }
@@ -984,7 +984,6 @@ public class EducationData
     /// </summary>
     private void onExpireChange(ResourceMultipleData data)
     {
-        string moduleName = data.module;
         if (data.module == "adProp")
         {
             if (data.type == 1)
@@ -998,7 +997,7 @@ public class EducationData
                 DataHandler<AdPropDataHandler>.Instance.speedupMultiple = data.multiple;
             }
         }
-        addCacheData(moduleName);
+        addCacheData(data.module);
         if (expireChangeEvent != null)
         {
             expireChangeEvent(data);
@@ -1121,8 +1120,7 @@ public class EducationData
 
     public void addExp(double addExp)
     {
-        GameUserData gameUserData = userData;
-        gameUserData.addExp(addExp);
+        userData.addExp(addExp);
         if (expChangeEvent != null)
         {
             expChangeEvent(addExp);

@@ -8,7 +8,7 @@ using FairyGUI;
 using GameLib.NotificationCenter;
 using Xunit;
 
-// One test per job of JOBS.md, each started the way the job is started.
+// One test per job the game does, each started the way a player starts it.
 public class JobTests
 {
     static EducationData Data => Game.Data;

@@ -37,10 +37,8 @@ namespace EducationUI
 		{
 			if (eduData != null)
 			{
-				// Delegates compare by target and method, so a new delegate removes the one added
-				// earlier.
-				eduData.changeResourceEvent -= new OnChangeResource(this.changeResourceEvent);
-				eduData.changeLevelEvent -= new OnChangeLevel(this.changeLevelEvent);
+				eduData.changeResourceEvent -= changeResourceEvent;
+				eduData.changeLevelEvent -= changeLevelEvent;
 				eduData = null;
 			}
 			_nextEventData = null;
@@ -48,7 +46,7 @@ namespace EducationUI
 			_buoyData = null;
 			_shopProductConfig = null;
 
-		    AdsManager.Instance.requestAdResultEvent -= new OnRequestAdResult(requestRewardAdResult);
+		    AdsManager.Instance.requestAdResultEvent -= requestRewardAdResult;
 			base.Dispose();
 		}
 
@@ -67,12 +65,12 @@ namespace EducationUI
 
 			eduData = educationData;
 			// Remove then add keeps one handler when the cell is reloaded with the same data.
-			eduData.changeLevelEvent -= new OnChangeLevel(this.changeLevelEvent);
-			eduData.changeLevelEvent += new OnChangeLevel(this.changeLevelEvent);
+			eduData.changeLevelEvent -= changeLevelEvent;
+			eduData.changeLevelEvent += changeLevelEvent;
 
             // A reward ad result redraws the cell so ad-upgrade state is current.
-            AdsManager.Instance.requestAdResultEvent -= new OnRequestAdResult(requestRewardAdResult);
-            AdsManager.Instance.requestAdResultEvent += new OnRequestAdResult(requestRewardAdResult);
+            AdsManager.Instance.requestAdResultEvent -= requestRewardAdResult;
+            AdsManager.Instance.requestAdResultEvent += requestRewardAdResult;
 
 			_nextEventData =  eduData.getNextEventData();
 
@@ -90,8 +88,8 @@ namespace EducationUI
 			_type = MenuCellNodeType.FishSpeed;
 			_fishData = fishData;
 			eduData = educationData;
-			eduData.changeResourceEvent -= new OnChangeResource(this.changeResourceEvent);
-			eduData.changeResourceEvent += new OnChangeResource(this.changeResourceEvent);
+			eduData.changeResourceEvent -= changeResourceEvent;
+			eduData.changeResourceEvent += changeResourceEvent;
 
 			var uiData = eduData.fishUIData;
 
@@ -110,8 +108,8 @@ namespace EducationUI
 			_type = MenuCellNodeType.FishOutput;
 			_fishData = fishData;
 			eduData = educationData;
-			eduData.changeResourceEvent -= new OnChangeResource(this.changeResourceEvent);
-			eduData.changeResourceEvent += new OnChangeResource(this.changeResourceEvent);
+			eduData.changeResourceEvent -= changeResourceEvent;
+			eduData.changeResourceEvent += changeResourceEvent;
 
 			var uiData = eduData.fishUIData;
 
@@ -129,8 +127,8 @@ namespace EducationUI
 			_type = MenuCellNodeType.Buoy;
 			_buoyData = buoyData;
 			eduData = educationData;
-			eduData.changeResourceEvent -= new OnChangeResource(this.changeResourceEvent);
-			eduData.changeResourceEvent += new OnChangeResource(this.changeResourceEvent);
+			eduData.changeResourceEvent -= changeResourceEvent;
+			eduData.changeResourceEvent += changeResourceEvent;
 
 			BuoyUIData uiData = eduData.getBuoyUIData(_buoyData);
 

@@ -81,7 +81,7 @@ namespace TestUI
         }
         private void awake()
         {
-            adapterNode.list.itemRenderer = new ListItemRenderer(listItemRenderer);
+            adapterNode.list.itemRenderer = listItemRenderer;
             // Virtual lists recycle cell objects, so the renderer may be called many times on the
             // same cell.
             adapterNode.list.SetVirtual();
